@@ -7,7 +7,6 @@ using EvreTix.Common;
 using EvreTix.Components;
 using EvreTix.BLL;
 using EvreTix.Model;
-using EvreTix.BLL.Helper;
 using EvreTix.SQLDAL;
 
 public partial class manage_WeiXin_AddWx : CustomerPageAction
@@ -68,7 +67,7 @@ public partial class manage_WeiXin_AddWx : CustomerPageAction
                         MusicName.InnerText = "视频：";
 
                     }
-                    else if (model.MsgType == "Dnews")
+                    else if (model.MsgType == "news")
                     {
                         TabMus.Visible = false;
                         TabPic.Visible = true;
@@ -139,7 +138,7 @@ public partial class manage_WeiXin_AddWx : CustomerPageAction
             model.LinkUrl = TxtUrl.Text;
         }
 
-        bll.Sel("UserID=" + badmin.GetAdminLogin().AdminId, "");
+        dt = bll.SelByField("ID", Request["ID"]);
         if (dt != null && dt.Rows.Count > 0)
         {
             model.ID = DataConverter.CLng(dt.Rows[0]["ID"]);

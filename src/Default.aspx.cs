@@ -206,7 +206,7 @@ public class manage_WeiXin_Default : CustomerPageAction
     {
         // CommandName carries the record ID and CommandArgument the action, so only a Del command
         // deletes.
-        int ID = DataConvert.CLng(e.CommandName);
+        int ID = DataConverter.CLng(e.CommandName);
         if (e.CommandArgument.ToString() == "Del") //"Del"为触发元素的CommandArgument属性
         {
             bll.Del(ID);

@@ -9,7 +9,6 @@ using System.Text.RegularExpressions;
 using EvreTix.Components;
 using EvreTix.BLL;
 using EvreTix.Model;
-using EvreTix.BLL.Helper;
 using EvreTix.SQLDAL;
 
 public partial class manage_WeiXin_QrCodeManage : CustomerPageAction

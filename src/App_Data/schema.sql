@@ -1,0 +1,17 @@
+CREATE TABLE wxMsg (
+    ID INTEGER PRIMARY KEY AUTOINCREMENT,
+    Type INTEGER NOT NULL DEFAULT 0,
+    GetType TEXT,
+    MsgType TEXT,
+    Keys TEXT,
+    Content TEXT,
+    Title TEXT,
+    ObjUrl TEXT,
+    LinkUrl TEXT,
+    CreateTime DATETIME
+);
+CREATE TABLE QrCode (
+    ID INTEGER PRIMARY KEY AUTOINCREMENT,
+    Type INTEGER NOT NULL DEFAULT 0,
+    Content TEXT
+);
