@@ -1,4 +1,4 @@
-<%@ Page Language="C#" Inherits="manage_User_wxApi" %>
+<%@ Page Language="C#" Inherits="manage_User_wxApi" ValidateRequest="false" %>
 <!DOCTYPE html>
 <html>
 <head runat="server">

@@ -181,7 +181,7 @@ public class WxApiTests(Site site)
         Assert.Contains("value=\"tok123\"", again);
         Assert.Contains("value=\"words\"", again);
 
-        string empty = site.Post("wxApi.aspx", again, ("txtToKen", ""), ("TxtBox", "changed"), ("Button3", "生成接口"));
+        string empty = site.Post("wxApi.aspx", saved, ("txtToKen", ""), ("TxtBox", "changed"), ("Button3", "生成接口"));
         Assert.DoesNotContain("保存成功", empty);
         Assert.DoesNotContain("id=\"trcode\"", empty);
         Assert.Contains("value=\"words\"", site.Get("wxApi.aspx"));

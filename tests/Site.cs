@@ -44,7 +44,8 @@ public sealed class Site : IDisposable
                 if (client.GetAsync(Url("Default.aspx")).Result.StatusCode == HttpStatusCode.Unauthorized)
                     break;
             }
-            catch (AggregateException) when (i < 120) { }
+            catch (AggregateException) { }
+            Assert.True(i < 120, "the site did not start");
             Thread.Sleep(500);
         }
     }
