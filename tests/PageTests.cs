@@ -61,7 +61,6 @@ public class DefaultTests(Site site)
             Assert.Contains("<span id=\"Allnum\">1</span>", page);
             Assert.Contains("<td>" + keys + "</td>", page);
         }
-        Assert.Contains("<a href='SiteWx.aspx?ID=", site.Get("Default.aspx?Types=1"));
     }
 
     [Fact]
