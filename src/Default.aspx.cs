@@ -81,9 +81,15 @@ public class manage_WeiXin_Default : CustomerPageAction
     {
         int iCurrentpage, i;
         int tapeindex = 0;
-        // On a dropdown postback, the page number comes from the form; otherwise it comes from a
-        // pager link's Currentpage, and Convert.ToInt32 turns a missing value into 0.
-        if (Request.Form["DropDownList1"] != null)
+        // After a page-size change, the page number is the one stored then; on a dropdown postback,
+        // it comes from the form; otherwise it comes from a pager link's Currentpage, and
+        // Convert.ToInt32 turns a missing value into 0.
+        if (ViewState["page"] != null)
+        {
+            tapeindex = Convert.ToInt32(ViewState["page"]);
+            ViewState.Remove("page");
+        }
+        else if (Request.Form["DropDownList1"] != null)
         {
             tapeindex = Convert.ToInt32(Request.Form["DropDownList1"]);
         }
@@ -152,8 +158,9 @@ public class manage_WeiXin_Default : CustomerPageAction
         else
         { Nextpage.Enabled = true; }
 
-        // Only the request's type value travels in the pager links, URL-encoded.
-        string typeParam = HttpUtility.UrlEncode(Request["type"]);
+        // The request's type value and its filter (Types, GType or MType) travel in the pager links,
+        // URL-encoded.
+        string typeParam = HttpUtility.UrlEncode(Request["type"]) + "&Types=" + HttpUtility.UrlEncode(Request["Types"]) + "&GType=" + HttpUtility.UrlEncode(Request["GType"]) + "&MType=" + HttpUtility.UrlEncode(Request["MType"]);
         Toppage.Text = "<a href=?Currentpage=0&txtPage=" + DataPage.PageSize + "&type=" + typeParam + ">" + "首页" + "</a>";
         if (Nextpage.Enabled == true)
         {
@@ -218,8 +225,13 @@ public class manage_WeiXin_Default : CustomerPageAction
         // The browser posts every checked Btchk value, and ASP.NET joins them with commas.
         string IDs = Request.Form["Btchk"];
 
-        // A single value is deleted directly; a list is split on commas, empty entries are
+        // Nothing checked posts no value and deletes nothing. A single value is deleted directly; a list is split on commas, empty entries are
         // dropped, and each ID is deleted in turn.
+        if (IDs == null)
+        {
+            Response.Write("<script>alert('未选中任何内容')</script>");
+            return;
+        }
         if (IDs.IndexOf(",") == -1)
         {
 

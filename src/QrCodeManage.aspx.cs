@@ -41,7 +41,12 @@ public partial class manage_WeiXin_QrCodeManage : CustomerPageAction
         
         int page;
         int currentpage = 0;
-        if (Request.Form["DropDownList1"] != null)
+        if (ViewState["page"] != null)
+        {
+            currentpage = Convert.ToInt32(ViewState["page"]);
+            ViewState.Remove("page");
+        }
+        else if (Request.Form["DropDownList1"] != null)
         {
             currentpage = Convert.ToInt32(Request.Form["DropDownList1"]);
         }

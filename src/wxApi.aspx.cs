@@ -1,6 +1,6 @@
 /*
- * On first load, checks login and the ADManage permission, then fills the form with the stored
- * token and text-box setting. On submit, copies both values into the configuration object and
+ * On every request, checks login and the ADManage permission; on first load, fills the form with
+ * the stored token and text-box setting. On submit, copies both values into the configuration object and
  * builds a script snippet with the token embedded, shows the snippet, and saves the configuration.
  * The snippet reads echostr, timestamp and signature from the request, posts them with the token
  * by JSONP, and writes echostr back when the reply is 0.
@@ -29,16 +29,16 @@ public class manage_User_wxApi : CustomerPageAction
     protected void Page_Load(object sender, EventArgs e)
     {
         function.AccessRulo();
+        B_Admin badmin = new B_Admin();
+        badmin.CheckMulitLogin();
+        if (badmin.ChkPermissions("ADManage") == false)
+        {
+            function.WriteErrMsg("没有权限进行此项操作");
+        }
         // Runs only on the first request, so values typed before a postback are not reset from the
         // saved configuration.
         if (!Page.IsPostBack)
         {
-            B_Admin badmin = new B_Admin();
-            badmin.CheckMulitLogin();
-            if (badmin.ChkPermissions("ADManage") == false)
-            {
-                function.WriteErrMsg("没有权限进行此项操作");
-            }
             this.txtToKen.Text = SiteConfig.SiteOption.WxToken;
             this.TxtBox.Text = SiteConfig.SiteOption.WxTxtBox;
         }
@@ -63,14 +63,14 @@ public class manage_User_wxApi : CustomerPageAction
             this.TxtZoneCode.Text = jscode;
             try
             {
-                // If Update throws, the empty catch swallows it and no success message is written.
+                // If Update throws, no success message is written and the failure is shown instead.
                 SiteConfig siteCfgBll = new SiteConfig();
                 siteCfgBll.Update(siteOption);
                 function.WriteSuccessMsg("<li>默认信息配置保存成功！</li>", "/manage/WeiXin/wxApi.aspx");
             }
             catch
             {
-
+                function.WriteErrMsg("<li>默认信息配置保存失败！</li>");
             }
         }
         else

@@ -1,4 +1,5 @@
 using System.Net;
+using System.Text.RegularExpressions;
 using Xunit;
 
 [Collection("site")]
@@ -37,7 +38,7 @@ public class DefaultTests(Site site)
         string page = site.Get("Default.aspx?txtPage=2");
         Assert.Contains("<span id=\"Allnum\">3</span>", page);
         Assert.Contains("<span id=\"PageSize\">2</span>", page);
-        Assert.Contains("<a href=?Currentpage=2&txtPage=2&type=>下一页</a>", page);
+        Assert.Contains("<a href=?Currentpage=2&txtPage=2&type=&Types=&GType=&MType=>下一页</a>", page);
         Assert.Contains("<option value=\"2\">2</option>", page);
         Assert.Contains("first", page);
         Assert.DoesNotContain("third", page);
@@ -46,8 +47,9 @@ public class DefaultTests(Site site)
         Assert.DoesNotContain("first", last);
         Assert.Contains("<span id=\"Nowpage\">2</span>", last);
 
-        string resized = site.Post("Default.aspx", page, ("__EVENTTARGET", "txtPage"), ("txtPage", "1"));
+        string resized = site.Post("Default.aspx?Currentpage=2&txtPage=2&type=", last, ("__EVENTTARGET", "txtPage"), ("txtPage", "1"));
         Assert.Contains("<span id=\"PageSize\">3</span>", resized);
+        Assert.Contains("<span id=\"Nowpage\">1</span>", resized);
     }
 
     [Fact]
@@ -61,6 +63,9 @@ public class DefaultTests(Site site)
             Assert.Contains("<span id=\"Allnum\">1</span>", page);
             Assert.Contains("<td>" + keys + "</td>", page);
         }
+        string first = site.Get("Default.aspx?MType=text&txtPage=1");
+        string next = site.Get("Default.aspx" + Regex.Match(first, "<a href=(\\?[^>]*)>下一页").Groups[1].Value);
+        Assert.Contains("<span id=\"Allnum\">2</span>", next);
     }
 
     [Fact]
@@ -78,6 +83,7 @@ public class DefaultTests(Site site)
     {
         string[] ids = Replies("0, 'text', 'text', 'a', 'a', ''", "0, 'text', 'text', 'b', 'b', ''", "0, 'text', 'text', 'c', 'c', ''");
         string page = site.Get("Default.aspx");
+        Assert.Contains("未选中任何内容", site.Post("Default.aspx", page, ("Button1", "批量删除")));
         string answer = site.Post("Default.aspx", page, ("Btchk", ids[0]), ("Btchk", ids[2]), ("Button1", "批量删除"));
         Assert.Contains("批量删除成功", answer);
         Assert.Equal(ids[1], site.Sql("SELECT group_concat(ID) FROM wxMsg"));
@@ -149,6 +155,10 @@ public class QrCodeTests(Site site)
         Assert.Contains("<span id=\"PageSize\">3</span>", paged);
         Assert.Contains("<td>more words</td>", paged);
         Assert.DoesNotContain("plain words", paged);
+        string later = site.Get("QrCodeManage.aspx?Currentpage=3&txtPage=1");
+        string resized = site.Post("QrCodeManage.aspx?Currentpage=3&txtPage=1", later, ("__EVENTTARGET", "txtPage"), ("txtPage", "2"));
+        Assert.Contains("<span id=\"Nowpage\">1</span>", resized);
+        Assert.Contains("<td>more words</td>", resized);
     }
 
     [Fact]
@@ -192,5 +202,10 @@ public class WxApiTests(Site site)
         string page = site.Get("wxApi.aspx", site.Client("editor", "editor888"));
         Assert.Contains("没有权限进行此项操作", page);
         Assert.DoesNotContain("txtToKen", page);
+
+        string form = site.Get("wxApi.aspx");
+        string posted = site.Post(site.Client("editor", "editor888"), "wxApi.aspx", form, ("txtToKen", "other"), ("TxtBox", "other"), ("Button3", "生成接口"));
+        Assert.Contains("没有权限进行此项操作", posted);
+        Assert.DoesNotContain("value=\"other\"", site.Get("wxApi.aspx"));
     }
 }

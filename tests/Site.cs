@@ -91,7 +91,9 @@ public sealed class Site : IDisposable
     /// Posts the form of html back to page as a browser does: its hidden and text fields, checked
     /// boxes, text areas and selected options, then the given fields over them.
     /// </summary>
-    public string Post(string page, string html, params (string Name, string Value)[] fields)
+    public string Post(string page, string html, params (string Name, string Value)[] fields) => Post(Client(), page, html, fields);
+
+    public string Post(HttpClient client, string page, string html, params (string Name, string Value)[] fields)
     {
         var form = new List<KeyValuePair<string, string>>();
         foreach (Match input in Regex.Matches(html, "<input [^>]*>"))
@@ -111,7 +113,7 @@ public sealed class Site : IDisposable
         }
         form.RemoveAll(f => fields.Any(x => x.Name == f.Key));
         form.AddRange(fields.Select(x => new KeyValuePair<string, string>(x.Name, x.Value)));
-        var response = Client().PostAsync(Url(page), new FormUrlEncodedContent(form)).Result;
+        var response = client.PostAsync(Url(page), new FormUrlEncodedContent(form)).Result;
         Assert.Equal(HttpStatusCode.OK, response.StatusCode);
         return response.Content.ReadAsStringAsync().Result;
     }
