@@ -225,8 +225,8 @@ public class manage_WeiXin_Default : CustomerPageAction
         // The browser posts every checked Btchk value, and ASP.NET joins them with commas.
         string IDs = Request.Form["Btchk"];
 
-        // Nothing checked posts no value and deletes nothing. A single value is deleted directly; a list is split on commas, empty entries are
-        // dropped, and each ID is deleted in turn.
+        // Nothing checked posts no value and deletes nothing. A single value is deleted directly; a
+        // list is split on commas, empty entries are dropped, and each ID is deleted in turn.
         if (IDs == null)
         {
             Response.Write("<script>alert('未选中任何内容')</script>");

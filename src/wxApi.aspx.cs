@@ -1,7 +1,8 @@
 /*
  * On every request, checks login and the ADManage permission; on first load, fills the form with
- * the stored token and text-box setting. On submit, copies both values into the configuration object and
- * builds a script snippet with the token embedded, shows the snippet, and saves the configuration.
+ * the stored token and text-box setting. On submit, copies both values into the configuration
+ * object and builds a script snippet with the token embedded, shows the snippet, and saves the
+ * configuration.
  * The snippet reads echostr, timestamp and signature from the request, posts them with the token
  * by JSONP, and writes echostr back when the reply is 0.
  */
