@@ -80,34 +80,30 @@ public class manage_WeiXin_Default : CustomerPageAction
     protected void Bind(DataTable dt)
     {
         int iCurrentpage, i;
-        int tapeindex = 0;
         // After a page-size change, the page number is the one stored then; on a dropdown postback,
         // it comes from the form; otherwise it comes from a pager link's Currentpage, and
         // Convert.ToInt32 turns a missing value into 0.
         if (ViewState["page"] != null)
         {
-            tapeindex = Convert.ToInt32(ViewState["page"]);
+            iCurrentpage = Convert.ToInt32(ViewState["page"]);
             ViewState.Remove("page");
         }
         else if (Request.Form["DropDownList1"] != null)
         {
-            tapeindex = Convert.ToInt32(Request.Form["DropDownList1"]);
+            iCurrentpage = Convert.ToInt32(Request.Form["DropDownList1"]);
         }
         else
         {
-            tapeindex = Convert.ToInt32(Request.QueryString["CurrentPage"]);
+            iCurrentpage = Convert.ToInt32(Request.QueryString["CurrentPage"]);
         }
-        iCurrentpage = tapeindex;
         // Zero or negative becomes page 1, so the first-page link with Currentpage=0 shows page
         // one.
         if (iCurrentpage <= 0)
         {
             iCurrentpage = 1;
         }
-        DataTable thisClass = new DataTable();
-        thisClass = dt;
         PagedDataSource DataPage = new PagedDataSource();
-        DataPage.DataSource = thisClass.DefaultView;
+        DataPage.DataSource = dt.DefaultView;
 
         DataPage.AllowPaging = true;
         if (Request.QueryString["txtPage"] != null && Request.QueryString["txtPage"] != "")
@@ -121,11 +117,11 @@ public class manage_WeiXin_Default : CustomerPageAction
             DataPage.PageSize = Convert.ToInt32(Request.Form["txtPage"]);
         }
         DataPage.CurrentPageIndex = iCurrentpage - 1;
-        if (thisClass != null)
+        if (dt != null)
         {
             // If one page holds every row, the index is forced to page 1, so an old link cannot
             // point past the end. For example, 8 rows, size 10 and Currentpage=3 shows page 1.
-            if (DataPage.PageSize >= thisClass.Rows.Count)
+            if (DataPage.PageSize >= dt.Rows.Count)
             {
                 DataPage.CurrentPageIndex = 0;
                 iCurrentpage = 1;
@@ -133,26 +129,24 @@ public class manage_WeiXin_Default : CustomerPageAction
         }
         Repeater1.DataSource = DataPage;
         Repeater1.DataBind();
-        Allnum.Text = thisClass.Rows.Count.ToString();
-        int pagecount, n, p, m;
+        Allnum.Text = dt.Rows.Count.ToString();
+        int pagecount, prevPage, nextPage;
         pagecount = DataPage.PageCount;
-        i = DataPage.CurrentPageIndex;
         // Nextpage holds the previous-page link and Downpage the next-page link. On page 2 of 5,
-        // n=1 and p=3. On the last page, p is clamped to pagecount; on page 1, n is clamped to 0
-        // and that link is disabled.
-        n = iCurrentpage - 1;
-        p = iCurrentpage + 1;
-        m = pagecount;
+        // prevPage=1 and nextPage=3. On the last page, nextPage is clamped to pagecount; on page 1,
+        // prevPage is clamped to 0 and that link is disabled.
+        prevPage = iCurrentpage - 1;
+        nextPage = iCurrentpage + 1;
         if (pagecount <= iCurrentpage)
         {
-            p = pagecount;
+            nextPage = pagecount;
             Downpage.Enabled = false;
         }
         else
         { Downpage.Enabled = true; }
-        if (n <= 0)
+        if (prevPage <= 0)
         {
-            n = 0;
+            prevPage = 0;
             Nextpage.Enabled = false;
         }
         else
@@ -164,18 +158,18 @@ public class manage_WeiXin_Default : CustomerPageAction
         Toppage.Text = "<a href=?Currentpage=0&txtPage=" + DataPage.PageSize + "&type=" + typeParam + ">" + "首页" + "</a>";
         if (Nextpage.Enabled == true)
         {
-            Nextpage.Text = "<a href=?Currentpage=" + n.ToString() + "&txtPage=" + DataPage.PageSize + "&type=" + typeParam + ">" + "上一页" + "</a>";
+            Nextpage.Text = "<a href=?Currentpage=" + prevPage.ToString() + "&txtPage=" + DataPage.PageSize + "&type=" + typeParam + ">" + "上一页" + "</a>";
         }
         else
         { Nextpage.Text = "上一页"; }
         if (Downpage.Enabled == true)
         {
-            Downpage.Text = "<a href=?Currentpage=" + p.ToString() + "&txtPage=" + DataPage.PageSize + "&type=" + typeParam + ">" + "下一页" + "</a>";
+            Downpage.Text = "<a href=?Currentpage=" + nextPage.ToString() + "&txtPage=" + DataPage.PageSize + "&type=" + typeParam + ">" + "下一页" + "</a>";
         }
         else
         { Downpage.Text = "下一页"; }
         // pagecount is used directly because Bind treats Currentpage as one-based.
-        Endpage.Text = "<a href=?Currentpage=" + m.ToString() + "&txtPage=" + DataPage.PageSize + "&type=" + typeParam + ">" + "尾页" + "</a>";
+        Endpage.Text = "<a href=?Currentpage=" + pagecount.ToString() + "&txtPage=" + DataPage.PageSize + "&type=" + typeParam + ">" + "尾页" + "</a>";
         Nowpage.Text = iCurrentpage.ToString();
         PageSize.Text = pagecount.ToString();
         txtPage.Text = DataPage.PageSize.ToString();
@@ -242,7 +236,7 @@ public class manage_WeiXin_Default : CustomerPageAction
         {
             foreach (string str in IDs.Split(new string[] { "," }, StringSplitOptions.RemoveEmptyEntries))
             {
-                int ID = EvreTix.Common.DataConverter.CLng(str);
+                int ID = DataConverter.CLng(str);
                 bll.Del(ID);
             }
         }
