@@ -40,32 +40,26 @@ public partial class manage_WeiXin_QrCodeManage : CustomerPageAction
     {
         
         int page;
-        int currentpage = 0;
         if (ViewState["page"] != null)
         {
-            currentpage = Convert.ToInt32(ViewState["page"]);
+            page = Convert.ToInt32(ViewState["page"]);
             ViewState.Remove("page");
         }
         else if (Request.Form["DropDownList1"] != null)
         {
-            currentpage = Convert.ToInt32(Request.Form["DropDownList1"]);
+            page = Convert.ToInt32(Request.Form["DropDownList1"]);
         }
         else
         {
-            currentpage = Convert.ToInt32(Request.QueryString["CurrentPage"]);
+            page = Convert.ToInt32(Request.QueryString["CurrentPage"]);
         }
-
-        page = currentpage;
 
         if (page <= 0)
         {
             page = 1;
         }
-        DataTable DB = new DataTable();
-       
-        DB = dt;
         PagedDataSource objPds = new PagedDataSource();
-        objPds.DataSource = DB.DefaultView;
+        objPds.DataSource = dt.DefaultView;
         objPds.AllowPaging = true;
 
         if (Request.QueryString["txtPage"] != null && Request.QueryString["txtPage"] != "")
@@ -77,7 +71,7 @@ public partial class manage_WeiXin_QrCodeManage : CustomerPageAction
             objPds.PageSize = Convert.ToInt32(Request.Form["txtPage"]);
         }
         objPds.CurrentPageIndex = page - 1;
-        if (DB != null && objPds.PageSize >= DB.Rows.Count)
+        if (dt != null && objPds.PageSize >= dt.Rows.Count)
         {
             objPds.CurrentPageIndex = 0;
             page = 1;
@@ -86,22 +80,19 @@ public partial class manage_WeiXin_QrCodeManage : CustomerPageAction
         this.Repeater1.DataSource = objPds;
         Repeater1.DataBind();
 
-        Allnum.Text = DB.Rows.Count.ToString();
+        Allnum.Text = dt.Rows.Count.ToString();
 
         int pagecount;
 
         pagecount = objPds.PageCount;
-        int ii = objPds.CurrentPageIndex;
-        int NextPage;
-        NextPage = page - 1;
-        int DownPage;
-        DownPage = page + 1;
-        int EndPage;
-        EndPage = pagecount;
+        int prevPage;
+        prevPage = page - 1;
+        int nextPage;
+        nextPage = page + 1;
 
         if (pagecount <= page)
         {
-            DownPage = pagecount;
+            nextPage = pagecount;
             Downpage.Enabled = false;
         }
         else
@@ -109,9 +100,9 @@ public partial class manage_WeiXin_QrCodeManage : CustomerPageAction
             Downpage.Enabled = true;
         }
 
-        if (NextPage <= 0)
+        if (prevPage <= 0)
         {
-            NextPage = 0;
+            prevPage = 0;
             Nextpage.Enabled = false;
         }
         else
@@ -122,7 +113,7 @@ public partial class manage_WeiXin_QrCodeManage : CustomerPageAction
         Toppage.Text = "<a href=?Currentpage=0&txtPage=" + objPds.PageSize + "&type="+HttpUtility.UrlEncode(Request["type"])+">首页</a>";
         if (Nextpage.Enabled)
         {
-            Nextpage.Text = "<a href=?Currentpage=" + NextPage.ToString() + "&txtPage=" + objPds.PageSize + "&type=" + HttpUtility.UrlEncode(Request["type"]) + ">上一页</a>";
+            Nextpage.Text = "<a href=?Currentpage=" + prevPage.ToString() + "&txtPage=" + objPds.PageSize + "&type=" + HttpUtility.UrlEncode(Request["type"]) + ">上一页</a>";
         }
         else
         {
@@ -130,14 +121,14 @@ public partial class manage_WeiXin_QrCodeManage : CustomerPageAction
         }
         if (Downpage.Enabled)
         {
-            Downpage.Text = "<a href=?Currentpage=" + DownPage.ToString() + "&txtPage=" + objPds.PageSize + "&type=" + HttpUtility.UrlEncode(Request["type"]) + ">下一页</a>";
+            Downpage.Text = "<a href=?Currentpage=" + nextPage.ToString() + "&txtPage=" + objPds.PageSize + "&type=" + HttpUtility.UrlEncode(Request["type"]) + ">下一页</a>";
         }
         else
         {
             Downpage.Text = "下一页";
         }
 
-        Endpage.Text = "<a href=?Currentpage=" + EndPage.ToString() + "&txtPage=" + objPds.PageSize + "&type=" + HttpUtility.UrlEncode(Request["type"]) + ">尾页</a>";
+        Endpage.Text = "<a href=?Currentpage=" + pagecount.ToString() + "&txtPage=" + objPds.PageSize + "&type=" + HttpUtility.UrlEncode(Request["type"]) + ">尾页</a>";
 
         Nowpage.Text = page.ToString();
         PageSize.Text = pagecount.ToString();
@@ -173,21 +164,21 @@ public partial class manage_WeiXin_QrCodeManage : CustomerPageAction
     //批量删除
     protected void Button1_Click(object sender, EventArgs e)
     {
-        string count = Request.Form["Btchk"];//复选框选中的值
-        if (count == null)
+        string IDs = Request.Form["Btchk"];//复选框选中的值
+        if (IDs == null)
         {
             Response.Write("<script>alert('未选中任何内容')</script>");
             return;
         }
-        if (count.IndexOf(",") == -1)//是否包含指定字符
+        if (IDs.IndexOf(",") == -1)//是否包含指定字符
         {
-            int id = DataConverter.CLng(count);//ID
+            int id = DataConverter.CLng(IDs);//ID
             bll.Del(id);
         }
-        else if (count.IndexOf(",") > -1)
+        else if (IDs.IndexOf(",") > -1)
         {
-            string[] countStr = count.Split(new string[] { "," }, StringSplitOptions.RemoveEmptyEntries);//按指定字符分隔
-            foreach (string str in countStr)
+            string[] IDList = IDs.Split(new string[] { "," }, StringSplitOptions.RemoveEmptyEntries);//按指定字符分隔
+            foreach (string str in IDList)
             {
                 int id = DataConverter.CLng(str);//ID
                 bll.Del(id);
