@@ -48,7 +48,7 @@ public class manage_User_wxApi : CustomerPageAction
 
     protected void CreateAPI_Click(object sender, EventArgs e)
     {
-        SiteConfigInfo siteOption = SiteConfig.ConfigInfo();
+        SiteConfigInfo configInfo = SiteConfig.ConfigInfo();
         string token = this.txtToKen.Text;
         string TxtBoxs = this.TxtBox.Text;
 
@@ -56,8 +56,8 @@ public class manage_User_wxApi : CustomerPageAction
         // snippet is hidden.
         if (token != "" && TxtBoxs != "")
         {
-            siteOption.SiteOption.WxToken = token;
-            siteOption.SiteOption.WxTxtBox = TxtBoxs;
+            configInfo.SiteOption.WxToken = token;
+            configInfo.SiteOption.WxTxtBox = TxtBoxs;
             // The server tags inside the snippet are literal text here, so they take effect only
             // in a page that ASP.NET compiles.
             string jscode = "<script type='text/javascript' src='http://code.example/jquery/jquery.min-1.9.0.js'></script> \n<script type='text/javascript'> \n   var echostr = '<%=Request[\"echostr\"]%>'; \n var timestamp = '<%=Request[\"timestamp\"]%>'; \n   var signature = '<%=Request[\"signature\"]%>'; \n   var token = '" + token + "';//您在微信公众开放平台设置的token号 \n  $.ajax({ \n      url: 'http://wx.example/Api.aspx', \n     type: 'POST', \n     dataType: 'jsonp', \n    jsonpCallback: 'person', \n     data: 'timestamp='+ timestamp +'&signature=' + signature + '&echostr=' + echostr + '&token=' + token, \n    success: function (msg) { \n         switch (msg) { \n            case 0: document.write(echostr); break; \n          case 1: document.write('信息错误！'); break; \n        } \n    } \n }); \n </script>";
@@ -66,7 +66,7 @@ public class manage_User_wxApi : CustomerPageAction
             {
                 // If Update throws, no success message is written and the failure is shown instead.
                 SiteConfig siteCfgBll = new SiteConfig();
-                siteCfgBll.Update(siteOption);
+                siteCfgBll.Update(configInfo);
                 function.WriteSuccessMsg("<li>默认信息配置保存成功！</li>", "/manage/WeiXin/wxApi.aspx");
             }
             catch
